@@ -1,0 +1,197 @@
+using System.Reflection;
+using HarmonyLib;
+using MCM.Abstractions.Base.Global;
+using TaleWorlds.Core;
+using TaleWorlds.Library;
+using TaleWorlds.MountAndBlade;
+using Xunit;
+using static TaleWorlds.Core.AgentAttackType;
+
+/// <summary>
+/// Stores a setting in UAA/UAA.json, makes a kick before the module is there, then starts the
+/// module from its SubModule.xml as the game does, once for the whole run.
+/// </summary>
+public class ModuleFixture
+{
+    public Blow KickBeforeStart { get; }
+
+    public ModuleFixture()
+    {
+        Directory.CreateDirectory("UAA");
+        File.WriteAllText("UAA/UAA.json", """{ "SmallShieldCritFailureChance": 7 }""");
+        _ = GlobalSettings<UAASettings>.Instance;
+        File.Delete("UAA/UAA.json");
+        KickBeforeStart = ModuleTests.Hit(Kick).Blow;
+        ModuleStarter.Start(AppContext.BaseDirectory);
+    }
+}
+
+[CollectionDefinition("Module")]
+public class ModuleCollection : ICollectionFixture<ModuleFixture>
+{
+}
+
+/// <summary>
+/// Every test goes through Mission.CreateMeleeBlow with the module started; the settings that a
+/// test changes on the shared instance are put back after it.
+/// </summary>
+[Collection("Module")]
+public class ModuleTests(ModuleFixture fixture) : IDisposable
+{
+    private static readonly string[] Groups = ["kick", "Dagger", "OneHandSword", "OneHandAxe", "OneHandMace", "TwoHandSword",
+        "TwoHandAxe", "TwoHandMace", "TwoHandSpear", "OneHandSpear", "LargeShield", "SmallShield"];
+
+    private static UAASettings Settings => GlobalSettings<UAASettings>.Instance;
+
+    private readonly Dictionary<PropertyInfo, object> saved = typeof(UAASettings).GetProperties()
+        .Where(property => property.CanWrite).ToDictionary(property => property, property => property.GetValue(Settings));
+
+    public void Dispose()
+    {
+        foreach (var (property, value) in saved)
+            property.SetValue(Settings, value);
+    }
+
+    public record Result(Blow Blow, Agent Attacker, Agent Victim, string Messages);
+
+    private static void SetGroup(string group, int success, int critSuccess, int critFailure)
+    {
+        typeof(UAASettings).GetProperty(group + "SuccessChance").SetValue(Settings, success);
+        typeof(UAASettings).GetProperty(group + "CritSuccessChance").SetValue(Settings, critSuccess);
+        typeof(UAASettings).GetProperty(group + "CritFailureChance").SetValue(Settings, critFailure);
+    }
+
+    private static Agent MakeAgent(int athletics, bool isHuman = true, bool mounted = false)
+    {
+        var character = new BasicCharacterObject();
+        character.SetSkillValue(DefaultSkills.Athletics, athletics);
+        return new Agent { IsHuman = isHuman, HasMount = mounted, Character = character };
+    }
+
+    public static Result Hit(AgentAttackType attackType, WeaponClass weaponClass = WeaponClass.Undefined, bool blocked = false,
+        int attackerAthletics = 50, int victimAthletics = 50) =>
+        Hit(MakeAgent(attackerAthletics), MakeAgent(victimAthletics), attackType, weaponClass, blocked);
+
+    /// <summary>One melee hit with 10 base damage; the messages are what the game's log showed.</summary>
+    private static Result Hit(Agent attacker, Agent victim, AgentAttackType attackType, WeaponClass weaponClass = WeaponClass.Undefined, bool blocked = false)
+    {
+        var collisionData = new AttackCollisionData { AttackType = attackType, BaseDamage = 10, AttackBlockedWithShield = blocked };
+        var weapon = new MissionWeapon { CurrentUsageItem = new WeaponComponentData { WeaponClass = weaponClass } };
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            var blow = new Mission().CreateMeleeBlow(attacker, victim, collisionData, weapon, CrushThroughState.None, new Vec3(), new Vec3(), false);
+            return new Result(blow, attacker, victim, log.ToString().Trim());
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+    }
+
+    private static void AssertAsTheGameMadeIt(Blow blow)
+    {
+        Assert.Equal((BlowFlags.None, 10, 0f, 0f), (blow.BlowFlag, blow.InflictedDamage, blow.AttackerStunPeriod, blow.DefenderStunPeriod));
+    }
+
+    [Fact]
+    public void Module_start_patches_the_melee_blow()
+    {
+        var patches = Harmony.GetPatchInfo(typeof(Mission).GetMethod(nameof(Mission.CreateMeleeBlow)));
+        Assert.Equal("useful_alternative_attacks", Assert.Single(patches.Postfixes).owner);
+        AssertAsTheGameMadeIt(fixture.KickBeforeStart);
+        SetGroup("kick", 100, -1, -1);
+        Assert.Equal(BlowFlags.KnockDown, Hit(Kick).Blow.BlowFlag);
+        AssertAsTheGameMadeIt(Hit(Standard).Blow);
+    }
+
+    [Fact]
+    public void Kick_takes_the_outcome_its_settings_decide()
+    {
+        SetGroup("kick", -1, -1, 100);
+        var hit = Hit(Kick);
+        Assert.Equal(("Critical Fail", BlowFlags.KnockDown, 1), (hit.Messages, hit.Blow.BlowFlag, hit.Blow.InflictedDamage));
+        Assert.Equal(hit.Blow, Assert.Single(hit.Attacker.RegisteredBlows));
+
+        SetGroup("kick", -1, -1, -1);
+        hit = Hit(Kick);
+        Assert.Equal(("Fail", BlowFlags.KnockBack, .4f), (hit.Messages, hit.Blow.BlowFlag, hit.Blow.AttackerStunPeriod));
+        Assert.InRange(hit.Blow.InflictedDamage, 10, 11);
+        Assert.Empty(hit.Attacker.RegisteredBlows);
+
+        SetGroup("kick", 100, -1, -1);
+        hit = Hit(Kick);
+        Assert.Equal(BlowFlags.KnockDown, hit.Blow.BlowFlag);
+        Assert.True(hit.Victim.WantsToYell);
+
+        Settings.EnableKickChanges = false;
+        AssertAsTheGameMadeIt(Hit(Kick).Blow);
+    }
+
+    [Theory]
+    [InlineData(WeaponClass.Dagger, "Dagger")]
+    [InlineData(WeaponClass.ThrowingKnife, "Dagger")]
+    [InlineData(WeaponClass.OneHandedAxe, "OneHandAxe")]
+    [InlineData(WeaponClass.Pick, "OneHandAxe")]
+    [InlineData(WeaponClass.ThrowingAxe, "OneHandAxe")]
+    [InlineData(WeaponClass.Mace, "OneHandMace")]
+    [InlineData(WeaponClass.OneHandedSword, "OneHandSword")]
+    [InlineData(WeaponClass.Javelin, "OneHandSpear")]
+    [InlineData(WeaponClass.LowGripPolearm, "OneHandSpear")]
+    [InlineData(WeaponClass.OneHandedPolearm, "OneHandSpear")]
+    [InlineData(WeaponClass.TwoHandedSword, "TwoHandSword")]
+    [InlineData(WeaponClass.TwoHandedAxe, "TwoHandAxe")]
+    [InlineData(WeaponClass.TwoHandedMace, "TwoHandMace")]
+    [InlineData(WeaponClass.TwoHandedPolearm, "TwoHandSpear")]
+    [InlineData(WeaponClass.LargeShield, "LargeShield")]
+    [InlineData(WeaponClass.SmallShield, "SmallShield")]
+    public void Bash_goes_to_its_weapon_groups_handler(WeaponClass weaponClass, string group)
+    {
+        foreach (var other in Groups.Skip(1))
+        {
+            SetGroup(other, 100, -1, -1);
+            typeof(UAASettings).GetProperty("Enable" + other + "Changes").SetValue(Settings, other == group);
+        }
+        var hit = Hit(Bash, weaponClass);
+        Assert.Equal(("Success: KnockBack", BlowFlags.KnockBack), (hit.Messages, hit.Blow.BlowFlag));
+
+        typeof(UAASettings).GetProperty("Enable" + group + "Changes").SetValue(Settings, false);
+        AssertAsTheGameMadeIt(Hit(Bash, weaponClass).Blow);
+    }
+
+    [Fact]
+    public void Outcome_messages_follow_the_message_switches()
+    {
+        SetGroup("kick", -1, -1, -1);
+        Assert.Equal("Fail", Hit(Kick).Messages);
+        Settings.EnableDebugMessages = true;
+        Assert.Matches(@"^Rolled: -?\d+ \| aVal: 50 \| dVal: 50 \| percent: 1\s+Fail$", Hit(Kick).Messages);
+        Settings.EnableDebugMessages = false;
+        Settings.EnableInformationMessages = false;
+        Assert.Equal("", Hit(Kick).Messages);
+    }
+
+    [Fact]
+    public void Settings_are_one_instance_with_the_defaults_and_the_stored_values()
+    {
+        Assert.Same(Settings, GlobalSettings<UAASettings>.Instance);
+        Assert.Equal((true, 75, 60), (Settings.EnableKickChanges, Settings.kickSuccessChance, Settings.TwoHandAxeCritSuccessChance));
+        Assert.Equal(7, Settings.SmallShieldCritFailureChance);
+    }
+
+    [Fact]
+    public void Hits_the_module_leaves_alone_come_back_as_the_game_made_them()
+    {
+        foreach (var group in Groups)
+            SetGroup(group, 100, -1, -1);
+        AssertAsTheGameMadeIt(Hit(null, MakeAgent(50), Kick).Blow);
+        AssertAsTheGameMadeIt(Hit(MakeAgent(50), null, Kick).Blow);
+        AssertAsTheGameMadeIt(Hit(MakeAgent(50), MakeAgent(50, isHuman: false), Kick).Blow);
+        AssertAsTheGameMadeIt(Hit(MakeAgent(50), MakeAgent(50, mounted: true), Kick).Blow);
+        AssertAsTheGameMadeIt(Hit(Standard, WeaponClass.Dagger).Blow);
+        foreach (var weaponClass in new[] { WeaponClass.Bow, WeaponClass.Crossbow, WeaponClass.Undefined })
+            AssertAsTheGameMadeIt(Hit(Bash, weaponClass).Blow);
+    }
+}
