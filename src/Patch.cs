@@ -272,13 +272,13 @@ public class Patch
     {
         if (GlobalSettings<UAASettings>.Instance.EnableOneHandMaceChanges)
         {
-            // Reads the OneHandAxe thresholds, so mace bashes are tuned through those settings.
+            // Same two-roll scheme, with one-handed mace settings.
             var roll = Roll(attacker, victim);
 
             var rnd = MBRandom.RandomInt(0, 100);
-            if (roll > GlobalSettings<UAASettings>.Instance.OneHandAxeSuccessChance)
+            if (roll > GlobalSettings<UAASettings>.Instance.OneHandMaceSuccessChance)
             {
-                if (rnd <= GlobalSettings<UAASettings>.Instance.OneHandAxeCritFailureChance)
+                if (rnd <= GlobalSettings<UAASettings>.Instance.OneHandMaceCritFailureChance)
                 {
                     LogInformation("Critical Fail");
                     __result.BlowFlag = BlowFlags.None;
@@ -294,7 +294,7 @@ public class Patch
             }
             else
             {
-                if (rnd > GlobalSettings<UAASettings>.Instance.OneHandAxeCritSuccessChance)
+                if (rnd > GlobalSettings<UAASettings>.Instance.OneHandMaceCritSuccessChance)
                 {
                     //success
                     LogInformation("Success: KnockBack");
@@ -359,13 +359,13 @@ public class Patch
     {
         if (GlobalSettings<UAASettings>.Instance.EnableTwoHandAxeChanges)
         {
-            // Gated by its own enable flag but scored against the TwoHandSword thresholds.
+            // Same two-roll scheme, with two-handed axe settings.
             var roll = Roll(attacker, victim);
 
             var rnd = MBRandom.RandomInt(0, 100);
-            if (roll > GlobalSettings<UAASettings>.Instance.TwoHandSwordSuccessChance)
+            if (roll > GlobalSettings<UAASettings>.Instance.TwoHandAxeSuccessChance)
             {
-                if (rnd <= GlobalSettings<UAASettings>.Instance.TwoHandSwordCritFailureChance)
+                if (rnd <= GlobalSettings<UAASettings>.Instance.TwoHandAxeCritFailureChance)
                 {
                     LogInformation("Critical Fail");
                     __result.BlowFlag = BlowFlags.None;
@@ -381,7 +381,7 @@ public class Patch
             }
             else
             {
-                if (rnd > GlobalSettings<UAASettings>.Instance.TwoHandSwordCritSuccessChance)
+                if (rnd > GlobalSettings<UAASettings>.Instance.TwoHandAxeCritSuccessChance)
                 {
                     //success
                     LogInformation("Success: KnockBack");
@@ -669,9 +669,9 @@ public class Patch
                 {
                     // The victim yells on every successful kick, before the critical split.
                     victim.SetWantsToYell();
-                    // At or below kickCritSuccessChance the kick takes this branch with a short
-                    // attacker stun; above it the attacker is not stunned at all.
-                    if (rnd <= GlobalSettings<UAASettings>.Instance.kickCritSuccessChance)
+                    // Above kickCritSuccessChance the kick takes this branch with a short attacker
+                    // stun; at or below it, the critical one, the attacker is not stunned at all.
+                    if (rnd > GlobalSettings<UAASettings>.Instance.kickCritSuccessChance)
                     {
                         //success
                         __result.AttackerStunPeriod = .2f;

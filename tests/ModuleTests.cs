@@ -123,8 +123,14 @@ public class ModuleTests(ModuleFixture fixture) : IDisposable
 
         SetGroup("kick", 100, -1, -1);
         hit = Hit(Kick);
-        Assert.Equal(BlowFlags.KnockDown, hit.Blow.BlowFlag);
+        Assert.Equal(("Success: KnockDown", BlowFlags.KnockDown, .2f), (hit.Messages, hit.Blow.BlowFlag, hit.Blow.AttackerStunPeriod));
+        Assert.InRange(hit.Blow.InflictedDamage, 15, 19);
         Assert.True(hit.Victim.WantsToYell);
+
+        SetGroup("kick", 100, 100, -1);
+        hit = Hit(Kick);
+        Assert.Equal(("Crit Success: KnockDown", BlowFlags.KnockDown, 0f), (hit.Messages, hit.Blow.BlowFlag, hit.Blow.AttackerStunPeriod));
+        Assert.InRange(hit.Blow.InflictedDamage, 15, 24);
 
         Settings.EnableKickChanges = false;
         AssertAsTheGameMadeIt(Hit(Kick).Blow);
@@ -147,15 +153,22 @@ public class ModuleTests(ModuleFixture fixture) : IDisposable
     [InlineData(WeaponClass.TwoHandedPolearm, "TwoHandSpear")]
     [InlineData(WeaponClass.LargeShield, "LargeShield")]
     [InlineData(WeaponClass.SmallShield, "SmallShield")]
-    public void Bash_goes_to_its_weapon_groups_handler(WeaponClass weaponClass, string group)
+    public void Bash_takes_the_outcome_its_weapon_groups_settings_decide(WeaponClass weaponClass, string group)
     {
+        // Every other group plainly fails, so a hit that goes to another handler or reads another
+        // group's chances shows it.
         foreach (var other in Groups.Skip(1))
-        {
-            SetGroup(other, 100, -1, -1);
-            typeof(UAASettings).GetProperty("Enable" + other + "Changes").SetValue(Settings, other == group);
-        }
+            SetGroup(other, -1, -1, -1);
+        SetGroup(group, 100, -1, -1);
         var hit = Hit(Bash, weaponClass);
         Assert.Equal(("Success: KnockBack", BlowFlags.KnockBack), (hit.Messages, hit.Blow.BlowFlag));
+
+        SetGroup(group, 100, 100, -1);
+        Assert.StartsWith("Critical Success", Hit(Bash, weaponClass).Messages);
+
+        SetGroup(group, -1, -1, 100);
+        hit = Hit(Bash, weaponClass);
+        Assert.Equal(("Critical Fail", BlowFlags.None, .8f), (hit.Messages, hit.Blow.BlowFlag, hit.Blow.DefenderStunPeriod));
 
         typeof(UAASettings).GetProperty("Enable" + group + "Changes").SetValue(Settings, false);
         AssertAsTheGameMadeIt(Hit(Bash, weaponClass).Blow);
