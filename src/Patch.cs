@@ -466,12 +466,13 @@ public class Patch
         var rEnd = 90;
         var resM = 10;
 
-        // A victim with zero athletics counts as a ratio of 1 to avoid dividing by zero. The
-        // division is between ints, so the ratio is whole: 60/30 gives 2, 30/60 gives 0.
-        float percent = dVal == 0 ? 1 : aVal / dVal;
+        // The ratio is the victim's athletics over the attacker's, as a real fraction. With the
+        // advantage switch off, or an attacker with zero athletics (to avoid dividing by zero),
+        // it counts as 1.
+        float percent = !GlobalSettings<UAASettings>.Instance.EnableSkillCheckAdvantage || aVal == 0 ? 1 : (float)dVal / aVal;
 
-        // Example: aVal 60, dVal 30 gives percent 2, shifting the window from -10..90 to 10..110;
-        // aVal 30, dVal 60 leaves it at -10..90.
+        // Example: dVal 60, aVal 30 gives percent 2, shifting the window from -10..90 to 10..110;
+        // dVal 30, aVal 60 gives 0.5 and -5..95; even athletics give 0..100.
         rStart += (int)Math.Round(resM * percent);
         rEnd += (int)Math.Round(resM * percent);
 

@@ -1,4 +1,5 @@
 using System.Reflection;
+using System.Text.RegularExpressions;
 using HarmonyLib;
 using MCM.Abstractions.Base.Global;
 using TaleWorlds.Core;
@@ -172,6 +173,21 @@ public class ModuleTests(ModuleFixture fixture) : IDisposable
 
         typeof(UAASettings).GetProperty("Enable" + group + "Changes").SetValue(Settings, false);
         AssertAsTheGameMadeIt(Hit(Bash, weaponClass).Blow);
+    }
+
+    [Theory]
+    [InlineData(true, 100, 50, -5, 94)]
+    [InlineData(true, 59, 60, 0, 99)]
+    [InlineData(false, 100, 50, 0, 99)]
+    public void Roll_window_gives_the_advantage_to_more_athletics(bool advantage, int attackerAthletics, int victimAthletics, int lowest, int highest)
+    {
+        Settings.EnableSkillCheckAdvantage = advantage;
+        Settings.EnableDebugMessages = true;
+        var rolls = Enumerable.Range(0, 400)
+            .Select(_ => int.Parse(Regex.Match(Hit(Kick, attackerAthletics: attackerAthletics, victimAthletics: victimAthletics).Messages, @"Rolled: (-?\d+)").Groups[1].Value))
+            .ToList();
+        Assert.InRange(rolls.Min(), lowest, lowest + 10);
+        Assert.InRange(rolls.Max(), highest - 10, highest);
     }
 
     [Fact]
