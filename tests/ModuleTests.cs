@@ -176,6 +176,29 @@ public class ModuleTests(ModuleFixture fixture) : IDisposable
     }
 
     [Theory]
+    [InlineData(WeaponClass.Dagger, "Dagger", false, BlowFlags.None, true, 10, 10, 0f)]
+    [InlineData(WeaponClass.OneHandedSword, "OneHandSword", false, BlowFlags.KnockBack, true, 10, 10, 0f)]
+    [InlineData(WeaponClass.OneHandedAxe, "OneHandAxe", false, BlowFlags.KnockBack, false, 12, 19, 3f)]
+    [InlineData(WeaponClass.Mace, "OneHandMace", false, BlowFlags.KnockDown, false, 10, 10, 0f)]
+    [InlineData(WeaponClass.OneHandedPolearm, "OneHandSpear", false, BlowFlags.KnockBack, true, 10, 10, 0f)]
+    [InlineData(WeaponClass.TwoHandedSword, "TwoHandSword", false, BlowFlags.KnockDown, false, 10, 10, 0f)]
+    [InlineData(WeaponClass.TwoHandedAxe, "TwoHandAxe", false, BlowFlags.KnockDown, false, 10, 10, 0f)]
+    [InlineData(WeaponClass.TwoHandedMace, "TwoHandMace", false, BlowFlags.KnockDown, false, 10, 10, 0f)]
+    [InlineData(WeaponClass.TwoHandedPolearm, "TwoHandSpear", false, BlowFlags.KnockDown, false, 11, 12, 0f)]
+    [InlineData(WeaponClass.TwoHandedPolearm, "TwoHandSpear", true, BlowFlags.KnockDown, false, 10, 10, 0f)]
+    [InlineData(WeaponClass.LargeShield, "LargeShield", false, BlowFlags.KnockDown, false, 11, 19, 0f)]
+    [InlineData(WeaponClass.LargeShield, "LargeShield", true, BlowFlags.KnockDown, false, 10, 10, 0f)]
+    [InlineData(WeaponClass.SmallShield, "SmallShield", false, BlowFlags.KnockBack, true, 10, 10, 0f)]
+    public void Bash_critical_success_does_what_its_handler_writes(WeaponClass weaponClass, string group, bool blocked,
+        BlowFlags blowFlag, bool disarmed, int lowestDamage, int highestDamage, float defenderStun)
+    {
+        SetGroup(group, 100, 100, -1);
+        var hit = Hit(Bash, weaponClass, blocked);
+        Assert.Equal((blowFlag, disarmed, defenderStun), (hit.Blow.BlowFlag, hit.Victim.DroppedWeapon, hit.Blow.DefenderStunPeriod));
+        Assert.InRange(hit.Blow.InflictedDamage, lowestDamage, highestDamage);
+    }
+
+    [Theory]
     [InlineData(true, 100, 50, -5, 94)]
     [InlineData(true, 59, 60, 0, 99)]
     [InlineData(false, 100, 50, 0, 99)]

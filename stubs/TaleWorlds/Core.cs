@@ -50,14 +50,13 @@ namespace TaleWorlds.Core
         public WeaponClass WeaponClass { get; init; }
     }
 
-    public class SkillObject(string name)
+    public class SkillObject
     {
-        public string Name { get; } = name;
     }
 
     public static class DefaultSkills
     {
-        public static SkillObject Athletics { get; } = new("Athletics");
+        public static SkillObject Athletics { get; } = new();
     }
 
     public class BasicCharacterObject

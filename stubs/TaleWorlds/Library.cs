@@ -4,7 +4,6 @@ namespace TaleWorlds.Library
 {
     public struct Vec3
     {
-        public float x, y, z;
     }
 
     public class InformationMessage(string information)

@@ -57,8 +57,7 @@ namespace TaleWorlds.MountAndBlade
 
     public enum CrushThroughState
     {
-        None,
-        CrushedThisFrame
+        None
     }
 
     public struct AttackCollisionData
