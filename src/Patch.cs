@@ -651,8 +651,10 @@ public class Patch
                         __result.BlowFlag = BlowFlags.KnockDown;
                         __result.InflictedDamage = 1;
                         // Registers the rewritten blow against the attacker, so the kicker is the
-                        // one knocked down; it must come after the flag and damage are set.
+                        // one knocked down; it must come after the flag and damage are set. The
+                        // blow that goes on to the victim then loses the knockdown.
                         attacker.RegisterBlow(__result, ref collisionData);
+                        __result.BlowFlag = BlowFlags.None;
                         attacker.SetWantsToYell();
                     }
                     else

@@ -113,8 +113,9 @@ public class ModuleTests(ModuleFixture fixture) : IDisposable
     {
         SetGroup("kick", -1, -1, 100);
         var hit = Hit(Kick);
-        Assert.Equal(("Critical Fail", BlowFlags.KnockDown, 1), (hit.Messages, hit.Blow.BlowFlag, hit.Blow.InflictedDamage));
-        Assert.Equal(hit.Blow, Assert.Single(hit.Attacker.RegisteredBlows));
+        var kickerBlow = Assert.Single(hit.Attacker.RegisteredBlows);
+        Assert.Equal(("Critical Fail", BlowFlags.KnockDown, 1), (hit.Messages, kickerBlow.BlowFlag, kickerBlow.InflictedDamage));
+        Assert.Equal(BlowFlags.None, hit.Blow.BlowFlag);
 
         SetGroup("kick", -1, -1, -1);
         hit = Hit(Kick);
