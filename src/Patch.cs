@@ -500,7 +500,7 @@ public class Patch
         /// </summary>
         [HarmonyPatch("CreateMeleeBlow")]
         [HarmonyPostfix]
-        private static Blow CreateMeleeBlowPostFix(Blow __instance, Agent attackerAgent, Agent victimAgent,
+        private static Blow CreateMeleeBlowPostFix(Blow __result, Agent attackerAgent, Agent victimAgent,
             in AttackCollisionData collisionData, in MissionWeapon attackerWeapon, CrushThroughState crushThroughState,
             Vec3 blowDirection, Vec3 swingDirection, bool cancelDamage)
         {
@@ -512,18 +512,18 @@ public class Patch
                 if (victimAgent.IsHuman && !victimAgent.HasMount)
                 {
                     // Any attack type other than kick or bash passes through untouched.
-                    if (__instance.AttackType == AgentAttackType.Kick)
+                    if (__result.AttackType == AgentAttackType.Kick)
                     {
-                        HandleKick(ref __instance, attackerAgent, victimAgent, collisionData);
+                        HandleKick(ref __result, attackerAgent, victimAgent, collisionData);
                     }
-                    else if (__instance.AttackType == AgentAttackType.Bash)
+                    else if (__result.AttackType == AgentAttackType.Bash)
                     {
-                        HandleBash(ref __instance, attackerAgent, victimAgent, collisionData, attackerWeapon);
+                        HandleBash(ref __result, attackerAgent, victimAgent, collisionData, attackerWeapon);
                     }
                 }
             }
 
-            return __instance;
+            return __result;
         }
 
         /// <summary>
