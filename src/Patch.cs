@@ -454,8 +454,6 @@ public class Patch
     /// </summary>
     private static int Roll(Agent attacker, Agent victim)
     {
-        var val = 0;
-
         // Both agents need a Character; the caller only checks that the agents exist.
         int aVal = attacker.Character.GetSkillValue(DefaultSkills.Athletics);
         int dVal = victim.Character.GetSkillValue(DefaultSkills.Athletics);
@@ -464,24 +462,24 @@ public class Patch
         // not how spread it is.
         var rStart = -10;
         var rEnd = 90;
-        var resM = 10;
+        var shiftScale = 10;
 
         // The ratio is the victim's athletics over the attacker's, as a real fraction. With the
         // advantage switch off, or an attacker with zero athletics (to avoid dividing by zero),
         // it counts as 1.
-        float percent = !GlobalSettings<UAASettings>.Instance.EnableSkillCheckAdvantage || aVal == 0 ? 1 : (float)dVal / aVal;
+        float ratio = !GlobalSettings<UAASettings>.Instance.EnableSkillCheckAdvantage || aVal == 0 ? 1 : (float)dVal / aVal;
 
-        // Example: dVal 60, aVal 30 gives percent 2, shifting the window from -10..90 to 10..110;
+        // Example: dVal 60, aVal 30 gives ratio 2, shifting the window from -10..90 to 10..110;
         // dVal 30, aVal 60 gives 0.5 and -5..95; even athletics give 0..100.
-        rStart += (int)Math.Round(resM * percent);
-        rEnd += (int)Math.Round(resM * percent);
+        rStart += (int)Math.Round(shiftScale * ratio);
+        rEnd += (int)Math.Round(shiftScale * ratio);
 
-        val = MBRandom.RandomInt(rStart, rEnd);
+        var val = MBRandom.RandomInt(rStart, rEnd);
 
         // Debug output shows the raw inputs so the thresholds can be tuned against real rolls.
         if (GlobalSettings<UAASettings>.Instance.EnableDebugMessages)
             InformationManager.DisplayMessage(new InformationMessage("Rolled: " + val.ToString() + " | aVal: " + aVal.ToString()
-                + " | dVal: " + dVal.ToString() + " | percent: " + percent.ToString()));
+                + " | dVal: " + dVal.ToString() + " | percent: " + ratio.ToString()));
 
         return val;
     }
