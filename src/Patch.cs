@@ -531,8 +531,7 @@ public class Patch
         private static void HandleBash(ref Blow __result, Agent attacker, Agent victim, AttackCollisionData collisionData, in MissionWeapon attackerWeapon)
         {
             // CurrentUsageItem must exist for the weapon that produced the bash.
-            var wc = attackerWeapon.CurrentUsageItem.WeaponClass;
-            switch (wc)
+            switch (attackerWeapon.CurrentUsageItem.WeaponClass)
             {
                 // Bows and crossbows fall through unchanged.
                 case WeaponClass.Bow:
